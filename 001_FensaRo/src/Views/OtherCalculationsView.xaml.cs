@@ -1,0 +1,14 @@
+using Avalonia.Controls;
+
+namespace FensaRo.Views;
+
+public partial class OtherCalculationsView : UserControl
+{
+    /// <summary>
+    /// The markup binds to CalculatorViewModel, so DataContext must be one.
+    /// </summary>
+    public OtherCalculationsView()
+    {
+        InitializeComponent();
+    }
+}
