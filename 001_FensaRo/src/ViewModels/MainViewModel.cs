@@ -144,7 +144,12 @@ namespace FensaRo.ViewModels
         /// Stores the location of the user manual
         /// </summary>
         public string UserManualUri { get; set; }
-        public string Version { get; set; }
+
+        /// <summary>
+        /// The program's version, read from the assembly when the view model is created, so
+        /// CheckForUpdates always has it.
+        /// </summary>
+        public string Version { get; set; } = Assembly.GetExecutingAssembly().GetName().Version!.ToString(3);
 
         /// <summary>
         /// The parameterless constructor builds the command, child models and chart; the

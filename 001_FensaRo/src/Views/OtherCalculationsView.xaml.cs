@@ -5,7 +5,7 @@ namespace FensaRo.Views;
 public partial class OtherCalculationsView : UserControl
 {
     /// <summary>
-    /// The markup binds to CalculatorViewModel, so DataContext must be one.
+    /// The markup binds to OtherCalculationsModel, so DataContext must be one.
     /// </summary>
     public OtherCalculationsView()
     {

@@ -9,7 +9,7 @@ namespace FensaRo.Views;
 public partial class ScenarioView : UserControl
 {
     /// <summary>
-    /// Bindings expect a ScenarioViewModel as DataContext, per the markup's x:DataType.
+    /// Bindings expect a ScenarioModel as DataContext, per the markup's x:DataType.
     /// </summary>
     public ScenarioView()
     {

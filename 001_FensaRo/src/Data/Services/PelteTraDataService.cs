@@ -12,8 +12,14 @@ public class PelteTraDataService : IPelteTraDataService
 
     JsonSerializerOptions options;
 
-    public PelteTraDataService()
+    /// <summary>
+    /// Every request goes to this address, taken from the settings.
+    /// </summary>
+    string baseAddress;
+
+    public PelteTraDataService(string baseAddress)
     {
+        this.baseAddress = baseAddress;
         client = new HttpClient();
         options = new JsonSerializerOptions
         {
@@ -26,7 +32,7 @@ public class PelteTraDataService : IPelteTraDataService
     /// </summary>
     public async Task<UpdateInformation> GetUpdateInformation()
     {
-        string url = "https://www.fensaro.example/files/UpdateInformation.json";
+        string url = $"{baseAddress}/files/UpdateInformation.json";
 
         try
         {
@@ -61,7 +67,7 @@ public class PelteTraDataService : IPelteTraDataService
         aircraft.Add(new Aircraft { Make = "My Own" });
         try
         {
-            string Url = $"https://www.fensaro.example/api/Aircraft/All";
+            string Url = $"{baseAddress}/api/Aircraft/All";
 
             HttpResponseMessage response = await client.GetAsync(Url);
 
@@ -95,7 +101,7 @@ public class PelteTraDataService : IPelteTraDataService
         Metar? metar = null;
         try
         {
-            string Url = $"https://www.fensaro.example/api/Airports/{ICAOId}/LatestMetar";
+            string Url = $"{baseAddress}/api/Airports/{ICAOId}/LatestMetar";
 
             HttpResponseMessage response = await client.GetAsync(Url);
 
@@ -123,7 +129,7 @@ public class PelteTraDataService : IPelteTraDataService
 
         try
         {
-            string Url = $"https://www.fensaro.example/api/Airports/Search?Identifier={ICAOId}";
+            string Url = $"{baseAddress}/api/Airports/Search?Identifier={ICAOId}";
             HttpResponseMessage response = await client.GetAsync(Url);
 
             if (response.StatusCode != HttpStatusCode.OK)
