@@ -102,14 +102,8 @@ public class CalculationTests
         var landing = points.Last();
         Assert.Equal(0, turnBackEnd.Y, 6);
         Assert.True(turnBackEnd.Z > 0);
-        Assert.Equal((turnBackEnd.X - 9 * turnBackEnd.Z, 0, 0), (Math.Round(landing.X, 6), Math.Round(landing.Y, 6), landing.Z), new RoundedComparer());
-    }
-
-    private class RoundedComparer : IEqualityComparer<(double, double, double)>
-    {
-        public bool Equals((double, double, double) a, (double, double, double) b) => Math.Abs(a.Item1 - b.Item1) < 1e-6 && Math.Abs(a.Item2 - b.Item2) < 1e-6 && a.Item3 == b.Item3;
-
-        public int GetHashCode((double, double, double) value) => 0;
+        Assert.Equal(turnBackEnd.X - 9 * turnBackEnd.Z, landing.X, 6);
+        Assert.Equal((0, 0), (Math.Round(landing.Y, 6), landing.Z));
     }
 
     [Fact]

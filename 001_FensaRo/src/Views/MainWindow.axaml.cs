@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.Json;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
