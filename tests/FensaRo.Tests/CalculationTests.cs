@@ -76,6 +76,24 @@ public class CalculationTests
         Assert.False(viewModel.CanExportKMLFile());
     }
 
+    [Fact]
+    public async Task Calculate_WithNoSolution_ReplacesShownResults()
+    {
+        var viewModel = WithInputs();
+        await Calculate(viewModel);
+        var changed = new List<string?>();
+        viewModel.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+        // A primary turn of 0 degrees leaves no turn to glide back from, and the calculation fails.
+        viewModel.EnvVM.PrimaryTurnAngle = 0;
+
+        await Calculate(viewModel);
+
+        Assert.Equal("Unable to calculate a solution", viewModel.ErrorMessage);
+        Assert.Contains(nameof(MainViewModel.FlightCompareModel), changed);
+        Assert.Contains(nameof(MainViewModel.OtherCalcModel), changed);
+        Assert.Equal(0, viewModel.FlightCompareModel.WithWindCalculations.PrimaryTurn_Degrees);
+    }
+
     /// <summary>
     /// Still air, and density altitude -750 ft so that the mean climb height is sea level, where
     /// true airspeed equals indicated airspeed.
@@ -131,6 +149,19 @@ public class CalculationTests
         Assert.Equal(660, WeatherCalculator.CalculateDensityAltitude(300, 18));
         // ISA steps per whole thousand feet: 9 C at 3000 ft.
         Assert.Equal(4920, WeatherCalculator.CalculateDensityAltitude(3000, 25));
+        Assert.Equal(48.5, WeatherCalculator.FindISAStandardTemperature_Fahrenheit(3000));
+
+        // A METAR loaded into the airport gives its density altitude from the field elevation.
+        var airport = new AirportModel { FieldElevationInFt = 400 };
+        airport.LoadModel(new Metar { Altim = 1016.6, Temp = 18 });
+        Assert.Equal(660, airport.DensityAltInFt);
+    }
+
+    [Fact]
+    public void NormalizeHeading_GivesRunwayNumber()
+    {
+        // Runway numbers, then headings in degrees, one of them past a full turn.
+        Assert.Equal(new uint[] { 27, 5, 27, 1, 36 }, new uint[] { 27, 5, 275, 370, 360 }.Select(MiscCalculator.NormalizeHeading));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using CommunityToolkit.Mvvm.ComponentModel;
 using FensaRo.Models.BaseModels;
+using FensaRo.Models.Calculators;
 using FensaRo.Shared.DTOs;
 
 namespace FensaRo.Models
@@ -130,8 +131,9 @@ namespace FensaRo.Models
             {
                 WindHeading = metar.Wdir;
                 WindSpeedInKnots = metar.Wspd;
-                // Altim is truncated toward zero by the cast, so 29.92 becomes 29.
-                DensityAltInFt = (int)metar.Altim;
+                // Altim is in millibars; with the field elevation it gives the pressure altitude,
+                // which the reported temperature turns into density altitude, truncated to whole feet.
+                DensityAltInFt = (int)WeatherCalculator.CalculateDensityAltitude(WeatherCalculator.CalculatePressureAltitude_Millibars(metar.Altim, FieldElevationInFt), metar.Temp);
                 RawObservation = metar.RawOb;
             }            
         }

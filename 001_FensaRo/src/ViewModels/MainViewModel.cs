@@ -232,7 +232,7 @@ namespace FensaRo.ViewModels
                 var assembyName = Assembly.GetExecutingAssembly().GetName().Name;
 
                 // Load the text file using AssetLoader
-                var stream = new StreamReader(AssetLoader.Open(new Uri("avares://" + assembyName + "/Assets/LegalDisclaimer.txt")));
+                using var stream = new StreamReader(AssetLoader.Open(new Uri("avares://" + assembyName + "/Assets/LegalDisclaimer.txt")));
                 
                 // Read the contents of the text file
                  this.DisclaimerText =  stream.ReadToEnd();
@@ -437,10 +437,8 @@ namespace FensaRo.ViewModels
             {
                 ShowErrorMessage=true;
                 ErrorMessage= "Unable to calculate a solution";
-                // These assign the backing fields directly, so no property-changed notification is
-                // raised for the replaced models.
-                this.flightCompareModel = new FlightComparisonModel();
-                this.otherCalcModel = new OtherCalculationsModel();
+                this.FlightCompareModel = new FlightComparisonModel();
+                this.OtherCalcModel = new OtherCalculationsModel();
                
             }
 

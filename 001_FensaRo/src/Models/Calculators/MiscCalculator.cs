@@ -12,10 +12,8 @@ namespace FensaRo.Models.Calculators {
             uint numRotations = heading / 360;
             heading = heading - (numRotations * 360);
 
-            // Integer division truncates, so 275 degrees gives 27.
-            if(heading >= 100) {
-                heading = heading / 10;
-            }
+            // Integer division truncates, so 275 degrees gives 27 and 50 gives 5.
+            heading = heading / 10;
 
             // A full turn wraps to 0, reported as 36; inputs 360 and 36 both return 36.
             if(heading == 0) heading = 36;

@@ -31,7 +31,7 @@ public class WeatherCalculator
     public static double FindISAStandardTemperature_Fahrenheit(double Altitude)
     {
         var i = (int)Math.Ceiling(Altitude) / 1000;
-        return (double)15 - ((double)3.5 * i);
+        return (double)59 - ((double)3.5 * i);
     }
 
     /// <summary>
