@@ -339,12 +339,8 @@ namespace FensaRo.ViewModels
               if (metar != null)
               {
                   this.runwayVM.FieldElevationInFt = _selectedAirfield.Elevation_ft;
+                  // The METAR's density altitude is worked out from the elevation set just above.
                   this.runwayVM.LoadModel(metar);
-                  // Pressure altitude comes from the METAR altimeter setting and field elevation,
-                  // then is combined with the reported temperature for density altitude.
-                  var pressureAlt = WeatherCalculator.CalculatePressureAltitude_Millibars(metar.Altim, _selectedAirfield.Elevation_ft);
-                  // Density altitude is truncated to whole feet by the int cast.
-                  runwayVM.DensityAltInFt = (int)WeatherCalculator.CalculateDensityAltitude(pressureAlt, metar.Temp);
               }
                 
               foreach(var x in _selectedAirfield.Runways)
