@@ -85,16 +85,14 @@ namespace FensaRo.Models
             // Copies every runway, wind and position field, but leaves RawObservation and
             // MetarAvailable untouched.
             if (model is null) { throw new ArgumentNullException(); } 
-            // Reads the source's backing fields directly; they hold the same values its generated
-            // properties return.
-            RunwayHeading = model.runwayHeading;
-            TrueRunwayHeading = model.trueRunwayHeading;
-            RunwayLengthInFeet = model.runwayLengthInFeet;
-            WindHeading = model.windHeading;
-            WindSpeedInKnots = model.windSpeedInKnots;
-            FieldElevationInFt = model.fieldElevationInFt;
-            DensityAltInFt = model.densityAltInFt;
-            UseRightPattern = model.useRightPattern;
+            RunwayHeading = model.RunwayHeading;
+            TrueRunwayHeading = model.TrueRunwayHeading;
+            RunwayLengthInFeet = model.RunwayLengthInFeet;
+            WindHeading = model.WindHeading;
+            WindSpeedInKnots = model.WindSpeedInKnots;
+            FieldElevationInFt = model.FieldElevationInFt;
+            DensityAltInFt = model.DensityAltInFt;
+            UseRightPattern = model.UseRightPattern;
             LatitudeEnd = model.LatitudeEnd;
             LatitudeStart = model.LatitudeStart;
             LongitudeEnd = model.LongitudeEnd;
