@@ -7,7 +7,7 @@ namespace FensaRo.Models
     public class FlightCalculationsModel
     {
         public double Climbout_DistanceOffRunwayEnd_Ft { get; set; }
-        public double Climbout_AccentToDecentRatio { get; set; }
+        public double Climbout_AscentToDescentRatio { get; set; }
         public double PrimaryTurn_AltitudeAtEndofTurn_Ft { get; set; }
         public double PrimaryTurn_DistanceFromRunwayEnd_Ft { get; set; }
         public double PrimaryTurn_Degrees { get; set; }

@@ -62,7 +62,7 @@ namespace FensaRo.Models
         public void LoadModel(ScenarioModel model)
         {
             if (model == null)
-                throw new ArgumentNullException("aircraft");
+                throw new ArgumentNullException(nameof(model));
 
             // Copy fields from the provided model
             this.PowerLossAltFtAGL = model.PowerLossAltFtAGL;

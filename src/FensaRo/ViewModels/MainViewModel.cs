@@ -27,7 +27,7 @@ namespace FensaRo.ViewModels
     public partial class MainViewModel : ViewModelBase
     {
         private Airport? _selectedAirfield;
-        private Aircraft? _selAirCraft;
+        private Aircraft? _selectedAircraft;
         private bool _acceptedDisclaimer;
         private Runway? _selectedRunway;
 
@@ -125,12 +125,12 @@ namespace FensaRo.ViewModels
 
         public Aircraft? SelectedAircraft
         {
-            get => _selAirCraft;
+            get => _selectedAircraft;
             set
             {
-                _selAirCraft = value;
+                _selectedAircraft = value;
                 // A null selection leaves the aircraft model holding its previous values.
-                if (value != null) this.planeVM.LoadModel(_selAirCraft!);
+                if (value != null) this.planeVM.LoadModel(_selectedAircraft!);
 
                 OnPropertyChanged(nameof(SelectedAircraft));
             }
@@ -229,10 +229,10 @@ namespace FensaRo.ViewModels
             try
             {
 
-                var assembyName = Assembly.GetExecutingAssembly().GetName().Name;
+                var assemblyName = Assembly.GetExecutingAssembly().GetName().Name;
 
                 // Load the text file using AssetLoader
-                using var stream = new StreamReader(AssetLoader.Open(new Uri("avares://" + assembyName + "/Assets/LegalDisclaimer.txt")));
+                using var stream = new StreamReader(AssetLoader.Open(new Uri("avares://" + assemblyName + "/Assets/LegalDisclaimer.txt")));
                 
                 // Read the contents of the text file
                  this.DisclaimerText =  stream.ReadToEnd();
@@ -405,7 +405,7 @@ namespace FensaRo.ViewModels
             // The runway is drawn as a flat line at zero altitude from the starting point to the
             // runway length, on the same distance axis as the flight paths.
             runwayValues.Add(new ObservablePoint(0.0, 0.0));
-            runwayValues.Add(new ObservablePoint(Convert.ToDouble(runwayVM.RunwayLengthInFeet), 0.0));
+            runwayValues.Add(new ObservablePoint(runwayVM.RunwayLengthInFeet, 0.0));
 
            
             try
@@ -455,9 +455,7 @@ namespace FensaRo.ViewModels
         public SavedFlight? SaveFlightModel()
         {
             // The saved flight holds the live model instances rather than copies.
-            SavedFlight? FlightModel = new SavedFlight() { Airport = this.runwayVM, Aircraft = planeVM, Scenario = envVM };
-            
-            return FlightModel;
+            return new SavedFlight() { Airport = this.runwayVM, Aircraft = planeVM, Scenario = envVM };
         }
 
         public void LoadFlightModel(SavedFlight? parameters)

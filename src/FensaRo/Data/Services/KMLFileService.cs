@@ -51,9 +51,8 @@ public class KMLFileService
     private List<Style> BuildStyles()
     {
         var styles = new List<Style>();
-        foreach (var val in Enum.GetValues(typeof(FlightEvents)))
+        foreach (var evnt in Enum.GetValues<FlightEvents>())
         {
-            var evnt = (FlightEvents)val;
             var style = new Style { Id = evnt.ToString() };
             style.Line = new LineStyle();
             style.Line.Width = 5;
@@ -136,37 +135,35 @@ public class KMLFileService
 
         // Segments are drawn in enum declaration order, so reordering FlightEvents changes how the
         // path is chained.
-        foreach (var val in Enum.GetValues(typeof(FlightEvents)))
+        foreach (var evnt in Enum.GetValues<FlightEvents>())
         {
-            var evnt = (FlightEvents)val;
-
-            var lstr = new LineString();
-            lstr.Tessellate = true;
-            lstr.Extrude = true;
+            var lineString = new LineString();
+            lineString.Tessellate = true;
+            lineString.Extrude = true;
             // Absolute altitude together with Extrude drops a wall from each point to the ground,
             // and the polygon style fills that wall.
-            lstr.AltitudeMode = AltitudeMode.Absolute;
-            lstr.Coordinates = new CoordinateCollection();
+            lineString.AltitudeMode = AltitudeMode.Absolute;
+            lineString.Coordinates = new CoordinateCollection();
             // Each segment starts at the last point of the one before, so the drawn path has no
             // gaps. An event with no vectors still produces a placemark, holding only that carried
             // point, or no points at all if it comes first.
             if (lastVal != null)
             {
-                lstr.Coordinates.Add(lastVal);
+                lineString.Coordinates.Add(lastVal);
             }
 
             foreach (var vec in path.GetKMLVectorsForFlightEvent(evnt))
             {
-                lstr.Coordinates.Add(vec);
+                lineString.Coordinates.Add(vec);
                 lastVal = vec;
             }
-            var plcmrk = new Placemark
+            var placemark = new Placemark
             {
                 Name = evnt.ToString(),
                 StyleUrl = new Uri("#" + evnt.ToString(), UriKind.Relative),
-                Geometry = lstr
+                Geometry = lineString
             };
-            folder.AddFeature(plcmrk);
+            folder.AddFeature(placemark);
         }
         return folder;
 

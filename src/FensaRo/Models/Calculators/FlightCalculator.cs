@@ -56,7 +56,7 @@ public class FlightCalculator : BaseCalculator
     //abs(Excel="E5",Name="DistanceOffRunwayEnd_Ft")
     //distance off of the runway when primary turn is started
     public double E5 => (TimeToPowerFailure_Seconds + B35) * (GroundSpeed_WithWind_FtPerSecond) - Airport_RunwayLength_ft + plane.TakeoffRoll;
-    //Ratio of Ascent and Decent
+    //Ratio of Ascent and Descent
     public double E6 => AQ21 / AQ22;
     //AltitudeAtEndofTurn_Ft
     public double E8 => Event_Start_LevelGlide.Z; //E8 is the altitude we are at when we start leveling back to the runnway (after the first turn).
@@ -131,8 +131,8 @@ public class FlightCalculator : BaseCalculator
     /// A zero climb rate yields zero time to failure instead of dividing by zero; AB13 below
     /// performs the same division without this guard.
     /// </summary>
-    public double TimeToPowerFailure_Seconds => scenario.ActClimbRateInFTPerMin == 0 ? 0 : (double) scenario.PowerLossAltFtAGL / (double)scenario.ActClimbRateInFTPerMin *60; //In seconds. This is derived from Excel reference #F50.
-    public double E27 => Math.Sqrt(.0765 / ActualAirDensity * Math.Pow(Scenario_IndicatedAirspeedInClimb_kns, 2));
+    public double TimeToPowerFailure_Seconds => scenario.ActClimbRateInFTPerMin == 0 ? 0 : (double)scenario.PowerLossAltFtAGL / scenario.ActClimbRateInFTPerMin *60; //In seconds. This is derived from Excel reference #F50.
+    public double E27 => Math.Sqrt(AirDensity_StandardConditions / ActualAirDensity * Math.Pow(Scenario_IndicatedAirspeedInClimb_kns, 2));
 
     public double Radius_PrimaryTurn_Ft => RadiusOfTurn_Ft(AB4, LoadFactor_PrimaryTurn);
 
@@ -150,7 +150,7 @@ public class FlightCalculator : BaseCalculator
     /// TAS = IAS * sqrt(0.0765 / density), then knots to ft/s with 1.6878; e.g. 70 kn at sea-level
     /// density gives about 118 ft/s.
     /// </summary>
-    public double AB4 => (Math.Sqrt(.0765 / ActualAirDensity * Math.Pow( Plane_BestGlide_Kn, 2)) * 1.6878); //Conversion from TAS to feet per second. 
+    public double AB4 => (Math.Sqrt(AirDensity_StandardConditions / ActualAirDensity * Math.Pow( Plane_BestGlide_Kn, 2)) * 1.6878); //Conversion from TAS to feet per second. 
 
     public double LoadFactor_SecondTurn => GLoadFactorForBank(scenario.BankAngleForTurnBackToRunwayInDegrees);
 
@@ -191,7 +191,7 @@ public class FlightCalculator : BaseCalculator
     public double AB40 => AB41 / GroundSpeed_WithWind_FtPerSecond * Plane_BestGlideRatio; // S12 
 
     //TAS at ClimbSpeed
-    public double AB41 => Math.Sqrt(.0765 / ActualAirDensity * Math.Pow(Scenario_IndicatedAirspeedInClimb_kns, 2)) * 1.6878;
+    public double AB41 => Math.Sqrt(AirDensity_StandardConditions / ActualAirDensity * Math.Pow(Scenario_IndicatedAirspeedInClimb_kns, 2)) * 1.6878;
 
 
     //x position starting point which is right at the time of power failure. Excel reference: Plane S47
@@ -269,7 +269,7 @@ public class FlightCalculator : BaseCalculator
     public double AE71 => AE70 * airport.RunwayLengthInFeet;
     
     public double AE72 => AE69 * airport.RunwayLengthInFeet;
-    #endregion Excel Formulas Transaltion - First Group
+    #endregion Excel Formulas Translation - First Group
     #region Excel Formulas Translation- Second Group
 
     //Distance to clear source runway after 1st turn. This takes into account the right/left pattern usage.
@@ -277,8 +277,8 @@ public class FlightCalculator : BaseCalculator
 
     public double AF36 => Radius_PrimaryTurn_Ft - (AE32 + 180) * WindVector_AcrossRunway_FtPerSecond * PrimaryTurn_TimePerDegree_Seconds;
 
-    public double AG5 => 5.258;
-    public double AG8 => 145454.00;
+    public double AG5 => WeatherCalculator.Exponent;
+    public double AG8 => WeatherCalculator.Divisor;
 
     public double AI45 => Event_Start_LevelGlide.X;
     public double AI46 => Event_End_LevelGlide.X;
@@ -378,7 +378,7 @@ public class FlightCalculator : BaseCalculator
     /// <summary>
     /// Time for the vertical speed to change from climb rate to glide sink at 1 g (32.174 ft/s²).
     /// </summary>
-    public double AU7 => AU6 / 32.174;
+    public double AU7 => AU6 / GravitationalConstant;
     public double AU9 => B35 - AU7;
     public double AU10 => AU9 * AB4 / Plane_BestGlideRatio + AU19;
     public double AU14 => Airport_RunwayLength_ft;
@@ -428,8 +428,8 @@ public class FlightCalculator : BaseCalculator
         var turn1Points = Calculate_PrimaryTurn(pilotReactionTime);
         // Events come from the time-sorted turn points; an empty list leaves them null, and later
         // steps then return empty or default points.
-        Event_Start_PrimaryTurn = turn1Points.OrderBy(p => p.TimeStamp).FirstOrDefault() ?? null;
-        Event_End_PrimaryTurn = turn1Points.OrderBy(p => p.TimeStamp).LastOrDefault() ?? null;
+        Event_Start_PrimaryTurn = turn1Points.OrderBy(p => p.TimeStamp).FirstOrDefault();
+        Event_End_PrimaryTurn = turn1Points.OrderBy(p => p.TimeStamp).LastOrDefault();
         ret.Points.AddRange(turn1Points);
 
         //E106
@@ -437,7 +437,7 @@ public class FlightCalculator : BaseCalculator
         // The level glide starts where the primary turn ends, so both events reference the same
         // point object.
         Event_Start_LevelGlide = Event_End_PrimaryTurn;
-        Event_End_LevelGlide = levelGlide.OrderBy(p => p.TimeStamp).LastOrDefault() ?? null;
+        Event_End_LevelGlide = levelGlide.OrderBy(p => p.TimeStamp).LastOrDefault();
 
         ret.Points.AddRange(levelGlide);
 
@@ -507,7 +507,7 @@ public class FlightCalculator : BaseCalculator
 
         // Turn points are sampled every bank-angle degrees, plus one final point at the full angle
         // when it does not divide evenly; e.g. 210 at 30 gives 7 points, 220 gives 7 plus 220.
-        double iterations = Math.Floor((double)scenario.PrimaryTurnAngle / (double)scenario.BankAngleFirstTurnInDeg); //How many iterations is a full Primary Turn
+        double iterations = Math.Floor((double)scenario.PrimaryTurnAngle / scenario.BankAngleFirstTurnInDeg); //How many iterations is a full Primary Turn
         double remainder = scenario.PrimaryTurnAngle - scenario.BankAngleFirstTurnInDeg * iterations;
 
         //Primary Turn may not be a full 20 or 30 or 40. Need to compute the remainder.
@@ -577,7 +577,7 @@ public class FlightCalculator : BaseCalculator
         // leg's end.
         for (int i = 1; i <= Resolution; i++) {
             double iPercentage = multiplier * i;
-            //---Straight Level Return Points가 계산된다.
+            //---The straight level return points are calculated here.
             //X Value of Straight Level Return Data      // X Axis of Point 3
             double diffX = ((StartFrom.X - X_Largest_point) * iPercentage) * -1 + StartFrom.X;
 
@@ -706,7 +706,7 @@ public class FlightCalculator : BaseCalculator
 
 
         ret.Climbout_DistanceOffRunwayEnd_Ft = Math.Round(E5, 0);
-        ret.Climbout_AccentToDecentRatio = Math.Round(E6, 2);
+        ret.Climbout_AscentToDescentRatio = Math.Round(E6, 2);
         ret.PrimaryTurn_AltitudeAtEndofTurn_Ft = Math.Round(E8, 0);
         ret.PrimaryTurn_DistanceFromRunwayEnd_Ft = Math.Round(E9, 0);
         ret.PrimaryTurn_Degrees = Math.Round(B40, 0);
@@ -750,7 +750,7 @@ public class FlightCalculator : BaseCalculator
         // Glide ratio in a bank, scaled as 2 / (n + 1/n) times the best ratio; for n = 1 the
         // factor is 1 and the ratio is unchanged.
         double SecondRatio = (2 / (AF10 + 1 / (AF10)) * GlideRatio);
-        double FristRatio = (2 / (F10 + 1 / (F10)) * GlideRatio);
+        double FirstRatio = (2 / (F10 + 1 / (F10)) * GlideRatio);
         double wind1 = WindSpeed_FtPerSecond;
         double limitcheck_Initial = 0;
         double limitcheck_Previous = 0;
@@ -761,16 +761,16 @@ public class FlightCalculator : BaseCalculator
         while (ret == 0)
         {
             //the only thing that is changing is h
-            double density = 0.0765 * Math.Pow(1 - ((AG6 + (h / 2)) / 145454), 5.258);
+            double density = AirDensity_StandardConditions * Math.Pow(1 - ((AG6 + (h / 2)) / WeatherCalculator.Divisor), WeatherCalculator.Exponent);
             // TAS(ktas)
-            double TAS = Math.Sqrt(.0765 / density * Math.Pow(O13, 2)) * 1.6878;
+            double TAS = Math.Sqrt(AirDensity_StandardConditions / density * Math.Pow(O13, 2)) * 1.6878;
             // Radii of the primary turn and the turn back, in feet
-            double R = (Math.Pow(TAS, 2) / (32.174 * Math.Sqrt(Math.Pow(F10, 2) - 1)));
+            double R = (Math.Pow(TAS, 2) / (GravitationalConstant * Math.Sqrt(Math.Pow(F10, 2) - 1)));
             // Bank load factors of exactly 1 make the square root zero and the radius infinite, so
             // both load factors must exceed 1.
-            double R2 = (Math.Pow(TAS, 2) / (32.174 * Math.Sqrt(Math.Pow(AF10, 2) - 1)));
+            double R2 = (Math.Pow(TAS, 2) / (GravitationalConstant * Math.Sqrt(Math.Pow(AF10, 2) - 1)));
             // Excel F20 - altitude lost in the primary turn
-            double TimeTurn1 = (angle / 360 * 2 * 3.1416 * R / FristRatio);
+            double TimeTurn1 = (angle / 360 * 2 * 3.1416 * R / FirstRatio);
             //Time to travel for angle of turn 1 Excel E20
             double TimeTurn11 = (angle / 360 * 2 * 3.1416 * R / TAS);
             double v5 = (Math.Sin(MiscCalculator.DegreesToRadians(angle)) * R - WindVector_TowardsRunway_FtPerSecond * TimeTurn11);

@@ -25,13 +25,13 @@ public class WeatherCalculator
     public static double FindISAStandardTemperature_Celsius(double Altitude)
     {
         var i = (int)Math.Ceiling(Altitude) / 1000;
-        return (double)15 - ((double)2 * i);
+        return 15 - 2 * i;
     }
 
     public static double FindISAStandardTemperature_Fahrenheit(double Altitude)
     {
         var i = (int)Math.Ceiling(Altitude) / 1000;
-        return (double)59 - ((double)3.5 * i);
+        return 59 - 3.5 * i;
     }
 
     /// <summary>
